@@ -194,6 +194,7 @@ public class BannerAdsScript : MonoBehaviour {
         Color col4 = topBanner.transform.parent.gameObject.GetComponent<Image>().color;
         col4.a = 0.6f;
         topBanner.transform.parent.gameObject.GetComponent<Image>().color = col4;
+        displayText = "Rhymes";
 
         // The fallback store link depends on the platform: Android gets a Play Store link,
         // everything else an App Store link.
@@ -220,8 +221,6 @@ public class BannerAdsScript : MonoBehaviour {
     private void NavigateToBannerUrl(string urlLink) {
         FlurryAnalytics.Instance().LogEvent("More Apps Small Banner Clicked - " + displayText);
         if (Application.platform == RuntimePlatform.Android) {
-            // displayText stays null until a download succeeds, so clicking the default banner
-            // makes Replace throw here.
             googleAnalyticsV4.LogTiming(new TimingHitBuilder().SetTimingCategory("AdsLoadingIconads").SetTimingInterval(50).SetCampaignSource(Analytics_appname).SetCampaignMedium("SmallBannerAds").SetCampaignContent(displayText.Replace(" ", string.Empty)).SetCampaignName(displayText));
             googleAnalyticsV4.LogEvent(new EventHitBuilder().SetEventCategory("Button Action").SetEventAction("More Apps Small Banner Clicked - " + displayText));
 

@@ -164,8 +164,7 @@ public class ButtonIconScript : MonoBehaviour {
     private void showImgOfApp() {
         if (gameObject.activeInHierarchy) {
             StartCoroutine(XmlDownloaderUnityScript.instance.DownloadImgOfApp((_sprite, _urlToClick, contrainer, _bgImgSprite) => {
-                // The repeated _bgImgSprite test means _sprite itself is never null-checked.
-                if (_urlToClick != null && _bgImgSprite != null && _bgImgSprite != null) {
+                if (_urlToClick != null && _sprite != null && _bgImgSprite != null) {
                     Debug.Log("Icon img downloaded");
                     iconImg.sprite = _sprite;
                     bgImage.sprite = _bgImgSprite;

@@ -42,7 +42,7 @@ public class FlurryAnalyticsTest : MonoBehaviour
 			_eventParameters.Add ("key0", "val0");
 			_eventParameters.Add ("key1", "val1");
 			_eventParameters.Add ("key2", "val2");
-			FlurryAnalytics.Instance().LogTimedEvent ("TEST_EVENT_TIMED_" + Application.platform.ToString (), _eventParameters);
+			FlurryAnalytics.Instance().LogTimedEvent ("TEST_EVENT_TIMED_WITH_PARAMS_" + Application.platform.ToString (), _eventParameters);
 		}
 		
 		if (GUI.Button (new Rect (20f + _buttonWidth, 200f, _buttonWidth, _buttonHeight), "End Timed Event")) 
