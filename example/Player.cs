@@ -118,7 +118,7 @@ public static class Player {
             case Text x: return "Text \"" + x.text + "\" " + x.color;
             case Image x: return "Image " + (x.sprite ? x.sprite.name : "none") + " " + x.color;
             case InputField x: return "InputField \"" + x.text + "\"";
-            case Animator x: return "Animator" + (x.enabled ? "" : " (disabled)") + " " + string.Join(", ", x.parameters.Select(p => p.Key + "=" + p.Value));
+            case Animator x: return "Animator" + (x.enabled ? "" : " (disabled)") + string.Concat(x.parameters.Select(p => " " + p.Key + "=" + p.Value));
             case Animation x: return "Animation " + (x.isPlaying ? "playing " : "stopped ") + string.Join(", ", x.Cast<AnimationState>().Select(s => s.name + " speed " + s.speed));
             case AudioSource x: return "AudioSource " + x.clip.name + (x.isPlaying ? " playing" : " stopped") + " pitch " + x.pitch + (x.mute ? " muted" : "");
             case Camera x: return "Camera far " + x.farClipPlane + (x == Camera.main ? " (main)" : "");

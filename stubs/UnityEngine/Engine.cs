@@ -118,7 +118,7 @@ namespace UnityEngine {
         public static float timeScale { get; set; } = 1;
     }
 
-    public enum KeyCode { None, Escape, Space, Return }
+    public enum KeyCode { None, Escape }
     public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
 
     public struct Touch {
@@ -210,7 +210,7 @@ namespace UnityEngine {
     public class WWW {
         static readonly HttpClient http = new HttpClient();
         readonly Task<byte[]> load;
-        public readonly string url;
+        readonly string url;
 
         public WWW(string url) {
             this.url = url;
@@ -225,7 +225,7 @@ namespace UnityEngine {
 
         public bool isDone => load.IsCompleted;
         public string error => load.IsFaulted ? load.Exception.InnerException.Message : null;
-        public byte[] bytes => load.IsCompletedSuccessfully ? load.Result : null;
+        byte[] bytes => load.IsCompletedSuccessfully ? load.Result : null;
         public string text => bytes == null ? null : Encoding.UTF8.GetString(bytes);
 
         // A PNG's size comes from its header; other data gives Unity's 8 x 8 placeholder.
