@@ -32,7 +32,6 @@ namespace UnityEngine {
         public static void Boot(Action<int> build) {
             foreach (GameObject o in objects.Where(o => o.transform.parent == null).ToArray()) Object.Destroy(o);
             coroutines.Clear();
-            invokes.Clear();
             frameCount = 0;
             Time.time = Time.realtimeSinceStartup = Time.deltaTime = 0;
             Time.timeScale = 1;
@@ -70,7 +69,7 @@ namespace UnityEngine {
             }
             Each("Update");
             foreach (Invocation i in invokes.ToArray()) {
-                if (invokes.Contains(i) && !i.owner.destroyed && Time.time >= i.next) {
+                if (invokes.Contains(i) && Time.time >= i.next) {
                     i.next += i.rate;
                     Send(i.owner, i.method);
                 }

@@ -32,6 +32,8 @@ namespace UnityEngine {
                 part.destroyed = true;
                 Engine.objects.Remove(part);
             }
+            // As in Unity, a destroyed object's invokes stop.
+            Engine.invokes.RemoveAll(i => i.owner.destroyed);
             go.transform.parent = null;
         }
     }
