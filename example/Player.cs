@@ -55,7 +55,7 @@ public static class Player {
                     break;
                 case "release": Input.mouseHeld = false; break;
                 case "touch":
-                    Input.touches.Add(new Touch { phase = TouchPhase.Stationary });
+                    Input.touches.Add(new Touch { phase = w.Length > 2 ? TouchPhase.Moved : TouchPhase.Stationary });
                     Axes(w, 1);
                     break;
                 case "gui": GUI.click = new Vector2(F(w[1]), F(w[2])); break;

@@ -31,6 +31,7 @@ public class AnimatonControlScript : MonoBehaviour {
     public void StartAnim(string _name)
     {
         parameterName = _name;
+        currentLoop = 0;
         myCurrentAnim.SetBool(_name, true);
     }
 

@@ -117,8 +117,7 @@ public class BannerAdsScript : MonoBehaviour {
     public void parental_Submit() {
         // Any input that is not two characters is ignored rather than cleared.
         if (parental_inputtext.text.Length == 2) {
-            // int.Parse throws on non-digit input such as "1a".
-            if (int.Parse(parental_inputtext.text).Equals(parental_result)) {
+            if (int.TryParse(parental_inputtext.text, out int answer) && answer.Equals(parental_result)) {
                 // Clicked_Adtype is shared on the downloader, so it decides whether the banner or
                 // the interstitial link opens.
                 if (XmlDownloaderUnityScript.instance.Clicked_Adtype == "Banner") {

@@ -114,7 +114,7 @@ public class ButtonIconScript : MonoBehaviour {
 
     public void parental_Submit() {
         if (parental_inputtext.text.Length == 2) {
-            if (int.Parse(parental_inputtext.text).Equals(parental_result)) {
+            if (int.TryParse(parental_inputtext.text, out int answer) && answer.Equals(parental_result)) {
                 if (XmlDownloaderUnityScript.instance.Clicked_Adtype == "Banner") {
                     NavigateToBannerUrl(clickedUrl);
                 }
@@ -269,7 +269,7 @@ public class ButtonIconScript : MonoBehaviour {
             Debug.Log("xml downloading completed");
 
             StartCoroutine(XmlDownloaderUnityScript.instance.DownloadImgOfApp((_sprite, _urlToClick, contrainer, _bgImgSprite) => {
-                if (_urlToClick != null && _bgImgSprite != null) {
+                if (_urlToClick != null && _sprite != null && _bgImgSprite != null) {
                     Debug.Log("Icon img downloaded");
                     iconImg.sprite = _sprite;
                     bgImage.sprite = _bgImgSprite;

@@ -17,8 +17,8 @@ public class InsideViewRotation : MonoBehaviour
             // The accumulated yaw is held within ±rot_angle while the button is down. The negative
             // speed turns the view against the drag.
             rotx = ClampAngle(rotx, -rot_angle, rot_angle);
-            Quaternion rotation = Quaternion.Euler(transform.localRotation.x, rotx, transform.localRotation.z);
-            transform.rotation = rotation;
+            Quaternion rotation = Quaternion.Euler(transform.localEulerAngles.x, rotx, transform.localEulerAngles.z);
+            transform.localRotation = rotation;
         }
 	}
     /// <summary>

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Orbits the camera around target at a fixed distance while a touch is held still.
+/// Orbits the camera around target at a fixed distance while a touch moves.
 /// </summary>
 public class MouseRotating : MonoBehaviour {
 
@@ -35,7 +35,7 @@ public class MouseRotating : MonoBehaviour {
         {
             // Speed.canRotate is false while the lever is dragged, so using the lever doesn't also
             // orbit. Train must carry a Speed component.
-            if (Input.touchCount > 0 && Input.GetTouch(0).phase == TouchPhase.Stationary && Train.GetComponent<Speed>().canRotate)
+            if (Input.touchCount > 0 && Input.GetTouch(0).phase == TouchPhase.Moved && Train.GetComponent<Speed>().canRotate)
             {
                 Rotate();
             }

@@ -23,9 +23,8 @@ public class RotPlanets : MonoBehaviour {
     // Update is called once per frame
     void Update()
     {
-        // Rotate defaults to local space, so the world-space vector captured at start is applied
-        // as local Euler angles.
-        transform.Rotate(Trans_Axis * rot_speed * Time.deltaTime);
+        // Turns about the world-space axis captured at start, through the object's own position.
+        transform.RotateAround(transform.position, Trans_Axis, rot_speed * Time.deltaTime);
         
     }
 }

@@ -82,6 +82,10 @@ public class Speed : MonoBehaviour {
         Train.GetComponent<Animation>()[GetComponent<Animation>().clip.name].speed = TrainSpeed;
         
         EngineSound.pitch = Pitch;
+        if (!EngineSound.isPlaying)
+        {
+            EngineSound.Play();
+        }
         
     }
 }

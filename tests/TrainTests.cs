@@ -50,6 +50,7 @@ public class TrainTests {
             Assert.Equal(angle, arrow.eulerAngles.z, 0.01);
             Assert.Equal(trainSpeed, train["TrainNewAnim"].speed);
             Assert.Equal(pitch, engine.pitch);
+            Assert.True(engine.isPlaying);
             Assert.False(speed.canRotate);
         }
         Run.Do("release");
@@ -61,7 +62,7 @@ public class TrainTests {
     }
 
     [Fact]
-    public void AStationaryTouchOrbitsTheMainCameraWithItsPitchClamped() {
+    public void AMovingTouchOrbitsTheMainCameraWithItsPitchClamped() {
         Run.Start();
         Run.Play();
         Run.Do("wait 15");
@@ -97,6 +98,12 @@ public class TrainTests {
         Assert.Equal(300, view.eulerAngles.y, 0.01);
         Run.Do("release", "touch -100 0");
         Assert.Equal(300, view.eulerAngles.y, 0.01);
+
+        // The view keeps its tilt and turns within the train, whatever the train's heading.
+        Run.Obj("Train").transform.rotation = Quaternion.Euler(0, 90, 0);
+        view.localRotation = Quaternion.Euler(10, 0, 0);
+        Run.Do("mouse 100 100 0 0");
+        Assert.Equal(0, Quaternion.Angle(Quaternion.Euler(10, 300, 0), view.localRotation), 0.01);
     }
 
     [Fact]
