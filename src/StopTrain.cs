@@ -13,8 +13,8 @@ public class StopTrain : MonoBehaviour {
     public AudioClip[] SoundArray;
     public GameObject[] Number;
     public GameObject tempobj;
-    bool alphaanimate;
-    bool alphaanimatereverse;
+    bool growing;
+    bool shrinking;
     Vector3 newScale;
     Vector3 oldScale;
     int soundIndex = 0;
@@ -27,7 +27,7 @@ public class StopTrain : MonoBehaviour {
         tempobj = Number[soundIndex];
         // Speed 0 freezes the train animation in place rather than rewinding it.
         TrainAnim.GetComponent<Animation>()["TrainNewAnim"].speed = 0;
-        alphaanimate = true;
+        growing = true;
         EngineSounds.mute = true;
         for (int x = 0; x < wheelanimtor.Length; x++) {
             wheelanimtor[x].SetBool("Play", false);
@@ -40,7 +40,7 @@ public class StopTrain : MonoBehaviour {
         // the enlarged scale as the one to return to.
         oldScale = Number[soundIndex].transform.localScale;
 
-        alphaanimate = true;
+        growing = true;
         newScale = new Vector3(Number[soundIndex].transform.localScale.x + 0.2f, Number[soundIndex].transform.localScale.y + 0.2f, Number[soundIndex].transform.localScale.z + 0.2f);
 
         // Wraps to 0 after the last clip, so Number must have at least as many entries as
@@ -54,7 +54,7 @@ public class StopTrain : MonoBehaviour {
     }
     void Update() {
 
-        if (alphaanimate) {
+        if (growing) {
 
             // At 1 unit per second, a 0.2 growth takes about 0.2 s each way.
             tempobj.transform.localScale = Vector3.MoveTowards(tempobj.transform.localScale, newScale, 1 * Time.deltaTime);
@@ -62,16 +62,16 @@ public class StopTrain : MonoBehaviour {
             // MoveTowards lands exactly on the target, so the distance reaches 0 and the shrink
             // phase begins.
             if (Vector3.Distance(tempobj.transform.localScale, newScale) <= 0) {
-                alphaanimate = false;
-                alphaanimatereverse = true;
+                growing = false;
+                shrinking = true;
             }
         }
 
 
-        if (alphaanimatereverse) {
+        if (shrinking) {
             tempobj.transform.localScale = Vector3.MoveTowards(tempobj.transform.localScale, oldScale, 1 * Time.deltaTime);
             if (Vector3.Distance(tempobj.transform.localScale, oldScale) <= 0) {
-                alphaanimatereverse = false;
+                shrinking = false;
             }
         }
     }
