@@ -6,7 +6,7 @@ using UnityEngine;
 /// </summary>
 public class StarRotation : MonoBehaviour {
 
-    float counter = 0;
+    float step = 0;
     Quaternion rotation;
     Vector3 position;
     Vector3 target_axis = new Vector3();
@@ -33,12 +33,12 @@ public class StarRotation : MonoBehaviour {
 	void Update () 
     {
       	// Holds only this frame's step, because the position itself carries the turn so far.
-      	counter = (Speed * Time.deltaTime);
+      	step = Speed * Time.deltaTime;
         
-        rotation = Quaternion.Euler(target_axis * counter);
+        rotation = Quaternion.Euler(target_axis * step);
         position = rotation * transform.localPosition;
         // Only the position turns. The object's own orientation is left unchanged.
-        transform.localPosition = new Vector3(position.x, position.y, position.z);
+        transform.localPosition = position;
 
 	}
 }
