@@ -15,9 +15,9 @@ public class NTP : MonoBehaviour
     {
         // Pins the object to a screen x set by texture width, keeping its height and depth. For
         // example, 1920 - 256 * 1 / 2 = 1792.
-        float viewportX = (Screen.width) - (spritetexture.width * offset / size);
-        Vector3 originalGuiPosition = cam.WorldToScreenPoint(gameObject.transform.position);
-        Vector3 newguiposition = cam.ScreenToWorldPoint(new Vector3(viewportX, originalGuiPosition.y, originalGuiPosition.z));
-        gameObject.transform.position = newguiposition;
+        float screenX = Screen.width - (spritetexture.width * offset / size);
+        Vector3 screenPosition = cam.WorldToScreenPoint(gameObject.transform.position);
+        Vector3 worldPosition = cam.ScreenToWorldPoint(new Vector3(screenX, screenPosition.y, screenPosition.z));
+        gameObject.transform.position = worldPosition;
     }
 }
