@@ -163,19 +163,19 @@ public class ButtonIconScript : MonoBehaviour {
     #region ICON_ADS
     private void showImgOfApp() {
         if (gameObject.activeInHierarchy) {
-            StartCoroutine(XmlDownloaderUnityScript.instance.DownloadImgOfApp((_sprite, _urlToClick, contrainer, _bgImgSprite) => {
+            StartCoroutine(XmlDownloaderUnityScript.instance.DownloadImgOfApp((_sprite, _urlToClick, textAndColor, _bgImgSprite) => {
                 if (_urlToClick != null && _sprite != null && _bgImgSprite != null) {
                     Debug.Log("Icon img downloaded");
                     iconImg.sprite = _sprite;
                     bgImage.sprite = _bgImgSprite;
                     clickableLink = _urlToClick;
                     DisplayIconAndTxt(true);
-                    if (contrainer != null) {
-                        displayText.text = contrainer[0];
-                        // contrainer holds the text followed by red, green and blue as 0–255
+                    if (textAndColor != null) {
+                        displayText.text = textAndColor[0];
+                        // textAndColor holds the text followed by red, green and blue as 0–255
                         // strings; "255","128","0" gives (1, 0.5, 0).
-                        displayText.color = new Color(float.Parse(contrainer[1]) / 255f,
-                               float.Parse(contrainer[2]) / 255f, float.Parse(contrainer[3]) / 255f);
+                        displayText.color = new Color(float.Parse(textAndColor[1]) / 255f,
+                               float.Parse(textAndColor[2]) / 255f, float.Parse(textAndColor[3]) / 255f);
                     }
                     else {
                         displayText.gameObject.SetActive(false);
@@ -268,17 +268,17 @@ public class ButtonIconScript : MonoBehaviour {
         if (finished) {
             Debug.Log("xml downloading completed");
 
-            StartCoroutine(XmlDownloaderUnityScript.instance.DownloadImgOfApp((_sprite, _urlToClick, contrainer, _bgImgSprite) => {
+            StartCoroutine(XmlDownloaderUnityScript.instance.DownloadImgOfApp((_sprite, _urlToClick, textAndColor, _bgImgSprite) => {
                 if (_urlToClick != null && _sprite != null && _bgImgSprite != null) {
                     Debug.Log("Icon img downloaded");
                     iconImg.sprite = _sprite;
                     bgImage.sprite = _bgImgSprite;
                     clickableLink = _urlToClick;
                     DisplayIconAndTxt(true);
-                    if (contrainer != null) {
-                        displayText.text = contrainer[0];
-                        displayText.color = new Color(float.Parse(contrainer[1]) / 255f,
-                               float.Parse(contrainer[2]) / 255f, float.Parse(contrainer[3]) / 255f);
+                    if (textAndColor != null) {
+                        displayText.text = textAndColor[0];
+                        displayText.color = new Color(float.Parse(textAndColor[1]) / 255f,
+                               float.Parse(textAndColor[2]) / 255f, float.Parse(textAndColor[3]) / 255f);
 
                     }
                     else {
