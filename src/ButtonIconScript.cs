@@ -64,7 +64,7 @@ public class ButtonIconScript : MonoBehaviour {
     /// Static across instances, so the first OnEnable ever skips the finishedLoading and
     /// slow-connection subscriptions and only later enables subscribe.
     /// </summary>
-    private static bool showview = false;
+    private static bool enabledBefore = false;
     private string clickedUrl;
 
     private WaitForSeconds fadeOutAnimTime = new WaitForSeconds(1.0f);
@@ -81,12 +81,12 @@ public class ButtonIconScript : MonoBehaviour {
         XmlDownloaderUnityScript.finishedDownloadingImg += HandlefinishedDownloadingImg;
         XmlDownloaderUnityScript.show_ParentalGate += show_ParentalGate;
 
-        if (showview) {
+        if (enabledBefore) {
             XmlDownloaderUnityScript.finishedLoading += XmlDownloaderUnityScript_finishedLoading;
             XmlDownloaderUnityScript.checkslowconnection += XmlDownloaderUnityScript_checkslowconnection;
         }
         else {
-            showview = true;
+            enabledBefore = true;
         }
         // Every enable starts with the interstitial and the icon hidden until content arrives.
         interstialAdGMObj.SetActive(false);
